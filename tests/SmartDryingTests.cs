@@ -39,6 +39,22 @@ namespace Tests
 			return bean;
 		}
 
+		private static void PlaySensors(DryingRackDevice device)
+		{
+			device.Set("Altitude", "212");
+			device.Set("Presure", "1013");
+			device.Set("Localisation", "45.19N 5.72E");
+			device.Set("Humidity", "55");
+			device.Set("Temp", "21");
+			device.Set("HaveClothes", "true");
+		}
+
+		private void AssertSensorValues()
+		{
+			Assert.Equal(new object[] { "212", "1013", "45.19N 5.72E", "55", "21", true },
+				new[] { got["Altitude"], got["Presure"], got["Localisation"], got["Humidity"], got["Temp"], got["HaveClothes"] });
+		}
+
 		[Fact]
 		public void ConnectsToTheDevice()
 		{
@@ -118,12 +134,7 @@ namespace Tests
 			bean.GetLocalisation_Return += val => got["Localisation"] = val;
 			bean.GetHumidity_Return += val => got["Humidity"] = val;
 			bean.GetTemp_Return += val => got["Temp"] = val;
-			device.Set("Altitude", "212");
-			device.Set("Presure", "1013");
-			device.Set("Localisation", "45.19N 5.72E");
-			device.Set("Humidity", "55");
-			device.Set("Temp", "21");
-			device.Set("HaveClothes", "true");
+			PlaySensors(device);
 			bean.GetAltitude();
 			bean.GetPressure();
 			bean.GetLocalisation();
@@ -132,8 +143,7 @@ namespace Tests
 			bean.GetHaveClothesState();
 
 			Until(() => got.Count == 6);
-			Assert.Equal(new object[] { "212", "1013", "45.19N 5.72E", "55", "21", true },
-				new[] { got["Altitude"], got["Presure"], got["Localisation"], got["Humidity"], got["Temp"], got["HaveClothes"] });
+			AssertSensorValues();
 		}
 
 		[Fact]
@@ -150,17 +160,8 @@ namespace Tests
 			bean.HaveClothes_Event += val => got["HaveClothes"] = val;
 
 			// The bean hooks the changes once each subscription has answered.
-			Until(() => got.Count == 6, () =>
-			{
-				device.Set("Altitude", "212");
-				device.Set("Presure", "1013");
-				device.Set("Localisation", "45.19N 5.72E");
-				device.Set("Humidity", "55");
-				device.Set("Temp", "21");
-				device.Set("HaveClothes", "true");
-			});
-			Assert.Equal(new object[] { "212", "1013", "45.19N 5.72E", "55", "21", true },
-				new[] { got["Altitude"], got["Presure"], got["Localisation"], got["Humidity"], got["Temp"], got["HaveClothes"] });
+			Until(() => got.Count == 6, () => PlaySensors(device));
+			AssertSensorValues();
 		}
 
 		[Fact]

@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -29,9 +28,7 @@ namespace Tests
 				Thread.Sleep(1100);
 				example.StandardInput.WriteLine("device HaveClothes false");
 				SmartDryingTests.Until(() => printed.Any(l => l != null && l.StartsWith("StringChanged")));
-				Match m = Regex.Match(printed.First(l => l != null && l.StartsWith("StringChanged")), @"^StringChanged: 0h 0min (\d+)s$");
-				Assert.True(m.Success);
-				Assert.InRange(int.Parse(m.Groups[1].Value), 1, 59);
+				TimeToDryTests.AssertAtLeastOneSecond("StringChanged:", printed.First(l => l != null && l.StartsWith("StringChanged")));
 
 				example.StandardInput.Close();
 				Assert.True(example.WaitForExit(10000));

@@ -22,7 +22,7 @@ namespace Tests
 		}
 
 		// Timings are real: at least one second has passed, an exact second is never asserted.
-		private static void AssertAtLeastOneSecond(string expectedEvent, string actual)
+		internal static void AssertAtLeastOneSecond(string expectedEvent, string actual)
 		{
 			Match m = Regex.Match(actual, "^" + expectedEvent + @" 0h 0min (\d+)s$");
 			Assert.True(m.Success, actual);

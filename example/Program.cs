@@ -39,8 +39,6 @@ namespace Example
 					Console.WriteLine(line + ": " + e.GetBaseException().Message);
 				}
 			}
-			// TimeToDry's worker thread runs until the first stop.
-			Environment.Exit(0);
 		}
 
 		// Prints each event of the bean as "<event name>: <value>", or its name alone.

@@ -29,13 +29,15 @@ namespace Tests
 			string address = "http://127.0.0.1:44449/" + name + "/";
 			device = new DryingRackDevice(new Uri(address));
 			Smart_Drying bean = new Smart_Drying();
-			bean._DeviceOK += () => got["_DeviceOK"] = true;
+			// A Get called by a handler of _DeviceOK, the ordinary reaction to a connection, is answered.
+			bean._DeviceOK += () =>
+			{
+				got["_DeviceOK"] = true;
+				bean.GetHaveClothesState();
+			};
 			bean.GetHaveClothesState_Return += val => got["HaveClothes"] = val;
 			((IProxyBean) bean).Uri = address;
-			Until(() => got.ContainsKey("_DeviceOK"));
-			// The services are set just after _DeviceOK, on the factory's thread. One Get at a time:
-			// each call replaces the argument that a pending one reads its answer from.
-			Until(() => got.ContainsKey("HaveClothes"), bean.GetHaveClothesState, 200);
+			Until(() => got.ContainsKey("HaveClothes"));
 			return bean;
 		}
 

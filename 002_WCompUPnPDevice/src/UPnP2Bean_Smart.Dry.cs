@@ -137,12 +137,6 @@ namespace WComp.UPnPDevice
 		{
 			_device = device;
 			_isConnected = true;
-			// _DeviceOK is raised before any service field is assigned, so a handler that calls a
-			// Get or Set method here finds the service null and the call does nothing.
-			if (_DeviceOK != null)
-			{
-				_DeviceOK();
-			}
 			// Each subscription asks for 60 seconds. Led is the one service not subscribed, so its
 			// values arrive only through the Get calls and never as events.
 			_upnporgIdBarometerService = _device.GetService("urn:upnp-org:serviceId:BarometerService");
@@ -154,6 +148,12 @@ namespace WComp.UPnPDevice
 			_upnporgIdLed = _device.GetService("urn:upnp-org:serviceId:Led");
 			_upnporgIdMagneticService = _device.GetService("urn:upnp-org:serviceId:MagneticService");
 			_upnporgIdMagneticService.Subscribe(60, new OpenSource.UPnP.UPnPService.UPnPEventSubscribeHandler(_upnporgIdMagneticService_SubscribeServiceOK));
+			// _DeviceOK is raised once every service field is assigned, so a handler can call any
+			// Get or Set method.
+			if (_DeviceOK != null)
+			{
+				_DeviceOK();
+			}
 		}
 
 		private void _FireDeviceFailed(OpenSource.UPnP.UPnPDeviceFactory factory, System.Uri uri, System.Exception e)
@@ -232,7 +232,7 @@ namespace WComp.UPnPDevice
 			if (GetAltitude_Return != null)
 			{
 				// A null DataValue casts to a null string and is passed on as null.
-				GetAltitude_Return((string) _Altitude_from_GetAltitude.DataValue);
+				GetAltitude_Return((string) Args[0].DataValue);
 			}
 		}
 
@@ -248,9 +248,8 @@ namespace WComp.UPnPDevice
 		{
 			if (_upnporgIdBarometerService != null)
 			{
-				// The output argument is kept in a field because the success handler reads the
-				// value from it. A later call replaces the field, so a pending success reads the
-				// argument of the latest call.
+				// The success handler reads the value from the argument array of its own call, so
+				// a later call, which replaces this field, doesn't change a pending answer.
 				_Altitude_from_GetAltitude = new OpenSource.UPnP.UPnPArgument("Altitude", null);
 				_upnporgIdBarometerService.InvokeAsync("GetAltitude", new OpenSource.UPnP.UPnPArgument[] {_Altitude_from_GetAltitude}, null, new OpenSource.UPnP.UPnPService.UPnPServiceInvokeHandler(GetAltitudeInvokeSuccess), new OpenSource.UPnP.UPnPService.UPnPServiceInvokeErrorHandler(GetAltitudeInvokeError));
 			}
@@ -260,7 +259,7 @@ namespace WComp.UPnPDevice
 		{
 			if (GetPressure_Return != null)
 			{
-				GetPressure_Return((string) _Presure_from_GetPressure.DataValue);
+				GetPressure_Return((string) Args[0].DataValue);
 			}
 		}
 
@@ -298,7 +297,7 @@ namespace WComp.UPnPDevice
 		{
 			if (GetLocalisation_Return != null)
 			{
-				GetLocalisation_Return((string) _Localisation_from_GetLocalisation.DataValue);
+				GetLocalisation_Return((string) Args[0].DataValue);
 			}
 		}
 
@@ -346,7 +345,7 @@ namespace WComp.UPnPDevice
 		{
 			if (GetHumidity_Return != null)
 			{
-				GetHumidity_Return((string) _Humidity_from_GetHumidity.DataValue);
+				GetHumidity_Return((string) Args[0].DataValue);
 			}
 		}
 
@@ -367,7 +366,7 @@ namespace WComp.UPnPDevice
 		{
 			if (GetTemp_Return != null)
 			{
-				GetTemp_Return((string) _Temp_from_GetTemp.DataValue);
+				GetTemp_Return((string) Args[0].DataValue);
 			}
 		}
 
@@ -388,7 +387,7 @@ namespace WComp.UPnPDevice
 		{
 			if (GetGreenLightStatus_Return != null)
 			{
-				GetGreenLightStatus_Return((string) _Green_Status_from_GetGreenLightStatus.DataValue);
+				GetGreenLightStatus_Return((string) Args[0].DataValue);
 			}
 		}
 
@@ -411,7 +410,7 @@ namespace WComp.UPnPDevice
 		{
 			if (GetRedLightStatus_Return != null)
 			{
-				GetRedLightStatus_Return((string) _Red_Status_from_GetRedLightStatus.DataValue);
+				GetRedLightStatus_Return((string) Args[0].DataValue);
 			}
 		}
 
@@ -480,7 +479,7 @@ namespace WComp.UPnPDevice
 			{
 				// As with the event, a null DataValue makes this unboxing throw instead of raising
 				// the event.
-				GetHaveClothesState_Return((bool) _HaveClothes_from_GetHaveClothesState.DataValue);
+				GetHaveClothesState_Return((bool) Args[0].DataValue);
 			}
 		}
 

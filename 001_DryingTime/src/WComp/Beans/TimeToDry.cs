@@ -18,7 +18,8 @@ namespace WComp.Beans
         Thread calculThread;
 
         /// <summary>
-        /// The worker thread starts with the component and keeps running until the first stop.
+        /// The worker thread starts with the component and keeps running until the first stop. It is a
+        /// background thread, so it doesn't keep the process alive.
         /// </summary>
         public TimeToDry()
         {
@@ -26,6 +27,7 @@ namespace WComp.Beans
             calculTime = new CalculateTimeThread();
             //Instanciation du thread avec le delegate de type DoWork
             calculThread = new Thread(new ThreadStart(calculTime.DoWork));
+            calculThread.IsBackground = true;
             //demarrage du thread
             calculThread.Start();
         }

@@ -52,7 +52,7 @@ namespace DryingTime
             return t;
         }
         
-        public void ResquestStart()
+        public void RequestStart()
         {
             // Records the start time before raising the flag.
             startTime=DateTime.Now;

@@ -58,7 +58,7 @@ namespace WComp.Beans
             {
                 // Timing starts only on a false-to-true change; a repeated true while clothes are
                 // present is ignored.
-                calculTime.ResquestStart();
+                calculTime.RequestStart();
                 haveClothes = arg;
                 FireBoolEvent(haveClothes);
             }
@@ -87,30 +87,30 @@ namespace WComp.Beans
         }
 
         //Méthode pour lancer l'événement de présence de linge
-        private void FireBoolEvent(bool i)
+        private void FireBoolEvent(bool val)
         {
             
             // With no subscribers the event is null, so firing it does nothing.
             if (PropertyChanged != null)
             {
-                PropertyChanged(i);
+                PropertyChanged(val);
             }
         }
 
-        private void FireStringEvent(String i)
+        private void FireStringEvent(String val)
         {
             if (StringChanged != null)
             {
-                StringChanged(i);
+                StringChanged(val);
             }
 
         }
 
-        private void InstantTime(String i)
+        private void InstantTime(String val)
         {
             if (getTime != null)
             {
-                getTime(i);
+                getTime(val);
             }
 
         }

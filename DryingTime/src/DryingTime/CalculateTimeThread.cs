@@ -41,15 +41,13 @@ namespace DryingTime
             _shouldStop = true;
             _shouldStart = false;
             endTime = DateTime.Now;
-            TimeSpan t;
 
             Logger.Info("StartTime : " + startTime.Hour + "h " + startTime.Minute + "Min " + startTime.Second + "s");
             Logger.Info("endTime : "+endTime.Hour+"h"+endTime.Minute+ "min " +endTime.Second +"s");
 
             // The result is endTime minus startTime. If no start was requested, startTime is
             // DateTime's default value and the span covers centuries.
-            t = endTime.Subtract(startTime);
-            return t;
+            return endTime.Subtract(startTime);
         }
         
         public void RequestStart()

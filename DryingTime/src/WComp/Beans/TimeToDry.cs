@@ -77,12 +77,9 @@ namespace WComp.Beans
 
         public void getInstantTime()
         {
-            
-            DateTime instantTime = DateTime.Now;
             // This measures from the last recorded start even when no clothes are present or the
             // timing has stopped.
-            DateTime startTime = calculTime.startTime;
-            TimeSpan t=instantTime-startTime;
+            TimeSpan t = DateTime.Now - calculTime.startTime;
             InstantTime(t.Hours + "h " + t.Minutes + "min " + t.Seconds + "s");
         }
 
